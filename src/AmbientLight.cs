@@ -44,11 +44,12 @@ namespace ContextSensitiveProject
                         byte pb = frame.GetPixel(x, y).B;
                         // Integer luma weights summing to 1000 keep the result in 0..255; for
                         // example, white (255,255,255) gives 255000/1000 = 255.
-                        br2 = (299 * pr + 587 * pg + 114 * pb) / 1000;
+                        br2 += (299 * pr + 587 * pg + 114 * pb) / 1000;
                 }
             }
+            frame.Dispose();
 
-            return br2;
+            return br2 / 121;
         }
 
         public bool setBrightness() {
@@ -126,9 +127,11 @@ namespace ContextSensitiveProject
 
                         proc.StartInfo.Arguments = args;
                         proc.Start();
+                        proc.WaitForExit();
 
                     }   
                 }
+                proc.Dispose();
             }
             catch
             {

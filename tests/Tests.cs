@@ -12,23 +12,28 @@ namespace ContextSensitiveProject
     {
         const string Log = "/Programfiler/MalVal/MVBklight/Cmd.exe.log";
 
-        static void TakePicture(Color colour)
+        static void TakePicture(Color colour, int blackFromRow = 100)
         {
             string path = Path.GetTempPath() + "picture.png";
             using (Bitmap picture = new Bitmap(100, 100))
             {
                 using (Graphics graphics = Graphics.FromImage(picture))
+                {
                     graphics.Clear(colour);
+                    graphics.FillRectangle(Brushes.Black, 0, blackFromRow, 100, 100);
+                }
                 picture.Save(path, ImageFormat.Png);
             }
             Environment.SetEnvironmentVariable("CAMERA_PICTURE", path);
         }
 
-        [Fact]
-        public void BrightnessIsTheLumaOfThePicture()
+        [Theory]
+        [InlineData(100, 124)]
+        [InlineData(80, 56)]
+        public void BrightnessIsTheAverageLumaOfThePatch(int blackFromRow, int brightness)
         {
-            TakePicture(Color.FromArgb(200, 100, 50));
-            Assert.Equal(124, new AmbientLight().getBrightness());
+            TakePicture(Color.FromArgb(200, 100, 50), blackFromRow);
+            Assert.Equal(brightness, new AmbientLight().getBrightness());
         }
 
         [Theory]
