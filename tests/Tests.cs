@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Threading;
 using Microsoft.Win32;
 using Xunit;
 
@@ -56,13 +55,7 @@ namespace ContextSensitiveProject
             File.Delete(Log);
 
             Assert.Equal(pictureRead, new AmbientLight().setBrightness());
-            string logged = "";
-            for (int wait = 0; wait < 50 && (logged.Length < steps.Length || wait < 5); wait++)
-            {
-                Thread.Sleep(100);
-                if (File.Exists(Log))
-                    logged = File.ReadAllText(Log).Replace('\n', ' ').Trim();
-            }
+            string logged = File.Exists(Log) ? File.ReadAllText(Log).Replace('\n', ' ').Trim() : "";
             Assert.Equal(steps, logged);
         }
     }
