@@ -56,12 +56,12 @@ namespace ContextSensitiveProject
 
             SYSTEM_POWER_STATUS_EX sps = new SYSTEM_POWER_STATUS_EX();
             int br = 0;
-            bool br2 = false;
+            bool pictureRead = false;
 
             try
             {
                 br = getBrightness();
-                br2 = true;
+                pictureRead = true;
             }
             catch {
                 // Closing here lets the next Open start fresh after a failed capture.
@@ -91,7 +91,7 @@ namespace ContextSensitiveProject
 
             // This is true only when a picture was read; the display is still stepped on the
             // fallback value.
-            return br2;
+            return pictureRead;
         }
 
         private void updateDisplay(int value, bool ACpower)
