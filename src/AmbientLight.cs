@@ -103,24 +103,24 @@ namespace ContextSensitiveProject
 
                 RegistryKey regKey = Registry.CurrentUser;
                 regKey = regKey.OpenSubKey(@"ControlPanel\Backlight", true);
-                object oo;
+                object storedLevel;
 
                 // The stored AC or battery brightness is the starting level the steps are counted
                 // from.
                 if (ACpower)
-                    oo = regKey.GetValue("ACBrightness");
+                    storedLevel = regKey.GetValue("ACBrightness");
                 else
-                    oo = regKey.GetValue("Brightness");
+                    storedLevel = regKey.GetValue("Brightness");
                 regKey.Close();
 
                 string args;
-                if (value != (int)oo)
+                if (value != (int)storedLevel)
                 {
                     // The tool runs once per step; a stored 1 and a target of 4 run Bklight+ three
                     // times.
-                    for (int count = 0; count < Math.Abs(value - (int)oo); count++)
+                    for (int count = 0; count < Math.Abs(value - (int)storedLevel); count++)
                     {
-                        if (value > (int)oo)
+                        if (value > (int)storedLevel)
                             args = "Bklight+";
                         else
                             args = "Bklight-";
